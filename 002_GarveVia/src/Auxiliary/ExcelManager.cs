@@ -9,7 +9,7 @@ namespace GarveVia.Auxiliary
         public static void CreateExcelDocument(string filePath) {
             using (var excelPackage = new ExcelPackage()) {
                 // 워크시트 추가
-                var worksheet = excelPackage.Workbook.Worksheets.Add("Sample Sheet");
+                var worksheet = excelPackage.Workbook.Worksheets.Add("Sheet1");
 
                 // 데이터 입력
                 worksheet.Cells["A1"].Value = "Hello EPPlus!";

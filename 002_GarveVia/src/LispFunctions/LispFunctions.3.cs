@@ -133,7 +133,7 @@ namespace GarveVia.LispFunctions
                     object value = argsArray[4].Value;
 
 
-                    Auxiliary.ExcelManager.SetCellValue(filePath, row, col, sheetName, value);
+                    Auxiliary.ExcelManager.SetCellValue(filePath, col, row, sheetName, value);
                     return new ResultBuffer(new TypedValue((int)LispDataType.T_atom, "Success"));
                 }
                 catch (System.Exception ex)
