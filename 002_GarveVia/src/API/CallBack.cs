@@ -80,7 +80,7 @@ namespace GarveVia.API
                     }
 
                     var content = new StringContent(sb.ToString(), Encoding.UTF8, "application/x-www-form-urlencoded");
-                    string serverUrl = "https://www.plugin-portal.example/wp-json/portal/user-data";
+                    string serverUrl = InternetManager.ServerUrl("https://www.plugin-portal.example/wp-json/portal/user-data");
 
                     try
                     {

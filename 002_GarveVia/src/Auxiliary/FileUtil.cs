@@ -24,7 +24,7 @@ namespace GarveVia.Auxiliary
                 try
                 {
                     string fileName = Path.GetFileName(localFileName);
-                    string url = "https://downloads.example/wp-content/files/downloads/download.php?filename=" + fileName;
+                    string url = InternetManager.ServerUrl("https://downloads.example/wp-content/files/downloads/download.php?filename=" + fileName);
 
                     // Reading headers only lets the body stream in chunks, so progress can be
                     // reported while downloading.
@@ -102,11 +102,12 @@ namespace GarveVia.Auxiliary
             // reportReceiver is used without a null check, so it is required.
             reportReceiver.Report(new ReportFormat { Percent = 1, Msg = "Starting download..." });
 
+            Directory.CreateDirectory(AppUtil.UserPath);
             using (HttpClient httpClient = new HttpClient())
             {
                 foreach (string fileName in resources)
                 {
-                    string fileUrl = "https://downloads.example/wp-content/files/downloads/download.php?filename=" + fileName;
+                    string fileUrl = InternetManager.ServerUrl("https://downloads.example/wp-content/files/downloads/download.php?filename=" + fileName);
 
                     try
                     {

@@ -47,8 +47,9 @@ namespace GarveVia.Auxiliary
             {
                 foreach (string fileName in resources)
                 {
-                    string fileUrl = $"https://www.vendor.example/wp-content/plugins/downloads/download.php?filename={fileName}";
+                    string fileUrl = InternetManager.ServerUrl($"https://www.vendor.example/wp-content/plugins/downloads/download.php?filename={fileName}");
                     string destPath = GetFilePath(fileName);
+                    Directory.CreateDirectory(Path.GetDirectoryName(destPath));
 
                     try
                     {
