@@ -52,6 +52,12 @@ namespace AcadHost
         // NETLOAD: registers the LISP functions and commands of the assembly's command classes.
         public static void Load(string path)
         {
+            string folder = Path.GetDirectoryName(Path.GetFullPath(path));
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+            {
+                string dependency = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(dependency) ? Assembly.LoadFrom(dependency) : null;
+            };
             var assembly = Assembly.LoadFrom(Path.GetFullPath(path));
             var classes = assembly.GetCustomAttributes<CommandClassAttribute>().Select(a => a.Type).ToList();
             const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly;
@@ -133,19 +139,27 @@ namespace AcadHost
             object target = null;
             if (!method.IsStatic && !Instances.TryGetValue(method.DeclaringType, out target))
                 Instances[method.DeclaringType] = target = Activator.CreateInstance(method.DeclaringType);
-            if (typeof(Task).IsAssignableFrom(method.ReturnType) && !(SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext))
+            var previous = SynchronizationContext.Current;
+            if (typeof(Task).IsAssignableFrom(method.ReturnType))
                 SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
-            object result = method.Invoke(target, method.GetParameters().Length == 0 ? null : new object[] { args });
-            if (result is Task task)
+            try
             {
-                while (!task.IsCompleted)
+                object result = method.Invoke(target, method.GetParameters().Length == 0 ? null : new object[] { args });
+                if (result is Task task)
                 {
-                    System.Windows.Forms.Application.DoEvents();
-                    Thread.Sleep(10);
+                    while (!task.IsCompleted)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        Thread.Sleep(10);
+                    }
+                    result = task.GetType().GetProperty("Result")?.GetValue(task);
                 }
-                result = task.GetType().GetProperty("Result")?.GetValue(task);
+                return result;
             }
-            return result;
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
         }
 
         // Reads LISP text into result buffer items, lists between ListBegin and ListEnd items of value -1.
