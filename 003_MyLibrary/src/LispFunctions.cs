@@ -34,7 +34,7 @@ namespace MyLibrary
 
                         // Only this exact text opens the dialog; any other string, or a non-text
                         // first argument, falls through to the unauthorized reply.
-                        if (localpass == "LOCAL_KEY_PLACEHOLDER") {
+                        if (localpass == "localkey155454") {
                             MyLibrary formnet = new MyLibrary(localpass);
                             int outres = await formnet.LoadLibraryDlg();
 

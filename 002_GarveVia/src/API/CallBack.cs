@@ -34,7 +34,7 @@ namespace GarveVia.API
         private string _licenseKey;
         public CallBack(string localpass, int appId, string sqlVersion)
         {
-            if (localpass != "LOCAL_PASS_PLACEHOLDER")
+            if (localpass != "localkey155454")
             { throw new UnauthorizedAccessException("Unauthorized access attempt detected."); }
             _localpass = localpass;
             _appId = appId;

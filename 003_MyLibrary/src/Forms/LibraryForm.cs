@@ -843,6 +843,12 @@ namespace MyLibrary.Forms
 							UpdateProgressBar(report.Percent, report.Msg);
 						});
 
+						// Save variables to registry, which the import reloads, as the other actions do.
+						RegistryUtil.SetReg(AppUtil.GetRegistryPath(null), "*units", _ac915.Units);
+						RegistryUtil.SetReg(AppUtil.GetRegistryPath(_ac915.ToolId), "prodidx", _ac915.ProdIdx);
+						RegistryUtil.SetReg(AppUtil.GetRegistryPath(_ac915.ToolId), "cur_view", _ac915.CurrentView);
+						DictionaryUtil.SetRecX("UNIT_XR", _ac915.Units);
+
 						int? status = await _ac915.UpdateProductId(productId, reportReceiver);
 
 						// The update counts as done only when the returned id equals the requested
@@ -1092,11 +1098,14 @@ namespace MyLibrary.Forms
 				else
 				{
 					UpdateProgressBar(100, "The drawing is 100% synced.");
+					// UpdateProgressBar shows "Completed" at 100, so the sync message is set after it.
+					Stat.Text = "The drawing is 100% synced.";
 				}
 			}
 			else
 			{
 				UpdateProgressBar(100, "The drawing is 100% synced.");
+				Stat.Text = "The drawing is 100% synced.";
 			}
 		}
 
