@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using GarveVia.API;
 using GarveVia.Auxiliary;
 using Xunit;
@@ -15,7 +16,7 @@ namespace Tests
     /// </summary>
     public class PortalFixture : IDisposable
     {
-        public const string LocalPass = "LOCAL_PASS_PLACEHOLDER";
+        public const string LocalPass = "localkey155454";
         private readonly HttpListener _portal;
 
         public PortalFixture()
@@ -59,7 +60,7 @@ namespace Tests
         private static int Call(CallBack client, string callback, string prodIds = null)
         {
             var reports = new Reports();
-            string response = client.PostRequest(callback, reports, prodIds == null ? null : new Dictionary<string, string> { { "act_prodids", prodIds } }).Result;
+            string response = Task.Run(() => client.PostRequest(callback, reports, prodIds == null ? null : new Dictionary<string, string> { { "act_prodids", prodIds } })).Result;
             Assert.Equal(100, reports.Percents.Last());
             return client.SetRegResponse(response);
         }
@@ -105,23 +106,23 @@ namespace Tests
             if (Directory.Exists(AppUtil.UserPath)) Directory.Delete(AppUtil.UserPath, true);
             if (Directory.Exists(LibraryUtil.libraryBasePath)) Directory.Delete(LibraryUtil.libraryBasePath, true);
             var reports = new Reports();
-            Assert.Equal("status=12", FileUtil.DownloadMultipleFilesAsync(new List<string> { "plan57.jpg", "ac57.VLX" }, reports).Result);
+            Assert.Equal("status=12", Task.Run(() => FileUtil.DownloadMultipleFilesAsync(new List<string> { "plan57.jpg", "ac57.VLX" }, reports)).Result);
             Assert.Equal(new[] { 1, 50, 100 }, reports.Percents);
             Assert.True(File.Exists(Path.Combine(AppUtil.UserPath, "ac57.VLX")));
 
             string single = Path.Combine(AppUtil.UserPath, "plan59.jpg");
             reports = new Reports();
-            Assert.Equal("status=12", FileUtil.DownloadFileAsync(single, reports).Result);
+            Assert.Equal("status=12", Task.Run(() => FileUtil.DownloadFileAsync(single, reports)).Result);
             Assert.Equal(100, reports.Percents.Last());
             Assert.Equal(File.ReadAllBytes(single).Length, new FileInfo(single).Length);
 
-            Assert.Equal("status=12", LibraryUtil.DownloadLibraryFilesAsync(new List<string> { "blocks58.dwg", "CW70-A.png" }, new Reports()).Result);
+            Assert.Equal("status=12", Task.Run(() => LibraryUtil.DownloadLibraryFilesAsync(new List<string> { "blocks58.dwg", "CW70-A.png" }, new Reports())).Result);
             Assert.True(File.Exists(LibraryUtil.GetFilePath("CW70-A.png")));
 
-            Assert.Equal("status=210", FileUtil.DownloadMultipleFilesAsync(new List<string> { "missing.jpg", "ac59.VLX" }, new Reports()).Result);
+            Assert.Equal("status=210", Task.Run(() => FileUtil.DownloadMultipleFilesAsync(new List<string> { "missing.jpg", "ac59.VLX" }, new Reports())).Result);
             Assert.True(File.Exists(Path.Combine(AppUtil.UserPath, "ac59.VLX")));
-            Assert.Equal("status=210", FileUtil.DownloadFileAsync(Path.Combine(AppUtil.UserPath, "missing.jpg")).Result);
-            Assert.Equal("status=210", LibraryUtil.DownloadLibraryFilesAsync(new List<string> { "missing.dwg" }, new Reports()).Result);
+            Assert.Equal("status=210", Task.Run(() => FileUtil.DownloadFileAsync(Path.Combine(AppUtil.UserPath, "missing.jpg"))).Result);
+            Assert.Equal("status=210", Task.Run(() => LibraryUtil.DownloadLibraryFilesAsync(new List<string> { "missing.dwg" }, new Reports())).Result);
         }
 
         [Fact]
@@ -131,12 +132,12 @@ namespace Tests
             Environment.SetEnvironmentVariable("TORVANEX_SERVER", "http://127.0.0.1:9");
             try
             {
-                string response = client.PostRequest("get_user_library", new Reports()).Result;
+                string response = Task.Run(() => client.PostRequest("get_user_library", new Reports())).Result;
                 Assert.StartsWith("Error:", response);
                 Assert.Equal(500, client.SetRegResponse(response));
-                Assert.Equal("status=200", FileUtil.DownloadMultipleFilesAsync(new List<string> { "plan57.jpg" }, new Reports()).Result);
-                Assert.Equal("status=200", LibraryUtil.DownloadLibraryFilesAsync(new List<string> { "plan57.jpg" }, new Reports()).Result);
-                Assert.Equal("status=340", FileUtil.DownloadFileAsync(Path.Combine(AppUtil.UserPath, "plan57.jpg")).Result);
+                Assert.Equal("status=200", Task.Run(() => FileUtil.DownloadMultipleFilesAsync(new List<string> { "plan57.jpg" }, new Reports())).Result);
+                Assert.Equal("status=200", Task.Run(() => LibraryUtil.DownloadLibraryFilesAsync(new List<string> { "plan57.jpg" }, new Reports())).Result);
+                Assert.Equal("status=340", Task.Run(() => FileUtil.DownloadFileAsync(Path.Combine(AppUtil.UserPath, "plan57.jpg"))).Result);
             }
             finally
             {
@@ -149,7 +150,7 @@ namespace Tests
         {
             Assert.Equal(55, Call(_portal.NewClient(), "get_bundle_library"));
             AppUtil.Delete(61);
-            Assert.Equal("status=12", FileUtil.DownloadMultipleFilesAsync(new List<string> { "plan57.jpg", "ac57.VLX", "ac59.VLX" }, new Reports()).Result);
+            Assert.Equal("status=12", Task.Run(() => FileUtil.DownloadMultipleFilesAsync(new List<string> { "plan57.jpg", "ac57.VLX", "ac59.VLX" }, new Reports())).Result);
             Assert.False(AppUtil.IsUpToDate(57));
             Assert.True(AppUtil.IsUpToDate(59));
             Assert.False(AppUtil.IsUpToDate(61));
