@@ -52,7 +52,7 @@ namespace MyLibrary.Forms
             string drawing = resources.FirstOrDefault(r => r.EndsWith(".dwg", StringComparison.OrdinalIgnoreCase));
             if (drawing == null)
             {
-                blocks.Items.Add("No block drawing for this product.");
+                blocks.Items.Add(new ListViewItem(new[] { string.Empty, "No block drawing for this product." }));
                 return;
             }
 
