@@ -21,7 +21,7 @@ namespace Portal
     public class Server
     {
         private readonly string _usersFolder;
-        private readonly string _filesFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "files");
+        private readonly string _filesFolder = Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "files");
         // A library entry: code, id and name of each of its five levels; the product is the fifth.
         private readonly List<string[][]> _entries = new List<string[][]>();
         private readonly Dictionary<int, string[]> _resources = new Dictionary<int, string[]>();
@@ -57,7 +57,7 @@ namespace Portal
         {
             _usersFolder = usersFolder;
             Directory.CreateDirectory(usersFolder);
-            foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "catalog.txt")))
+            foreach (string line in File.ReadAllLines(Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "catalog.txt")))
             {
                 string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length < 2 || line.StartsWith("#")) continue;
