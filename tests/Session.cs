@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Types lines into the host stand-in with the plug-ins loaded, as a user does, and returns what it printed.
+    /// One user action in a dialog: Act runs on the first visible form for which When is true.
     /// </summary>
     public class Step
     {
@@ -20,6 +20,9 @@ namespace Tests
         public Func<Form, Task> Act;
     }
 
+    /// <summary>
+    /// Types lines into the host stand-in with the plug-ins loaded, as a user does, and returns what it printed.
+    /// </summary>
     public static class Session
     {
         static Session()
@@ -40,8 +43,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs the call while a timer on this thread hands each form of type T that shows to the
-        /// next step, as a user acting in the dialogs would. A failed step closes the open forms and
+        /// Runs the call while a timer on this thread hands each visible form that the next step
+        /// waits for to that step, as a user acting in the dialogs would. A failed step closes the open forms and
         /// is thrown once the call returns.
         /// </summary>
         public static TResult Drive<TResult>(Func<TResult> call, params Step[] steps)

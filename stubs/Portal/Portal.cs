@@ -21,7 +21,9 @@ namespace Portal
     public class Server
     {
         private readonly string _usersFolder;
-        private readonly string _filesFolder = Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "files");
+        // The folder of this program, which holds catalog.txt and files/.
+        private static readonly string Folder = Path.GetDirectoryName(typeof(Server).Assembly.Location);
+        private readonly string _filesFolder = Path.Combine(Folder, "files");
         // A library entry: code, id and name of each of its five levels; the product is the fifth.
         private readonly List<string[][]> _entries = new List<string[][]>();
         private readonly Dictionary<int, string[]> _resources = new Dictionary<int, string[]>();
@@ -57,7 +59,7 @@ namespace Portal
         {
             _usersFolder = usersFolder;
             Directory.CreateDirectory(usersFolder);
-            foreach (string line in File.ReadAllLines(Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "catalog.txt")))
+            foreach (string line in File.ReadAllLines(Path.Combine(Folder, "catalog.txt")))
             {
                 string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length < 2 || line.StartsWith("#")) continue;
