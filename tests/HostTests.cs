@@ -52,6 +52,7 @@ namespace Tests
             Assert.Contains("Line with complex XData added.", output);
             Assert.Contains("Type: 1001, Value: Self$s", output);
             Assert.Contains("Type: 1010, Value: (1.1, 2.1, 3.1)", output);
+            Assert.Contains("Type: 1011, Value: (1.2,2.2,3.2)", output);
             Assert.Contains("Type: 1071, Value: 32", output);
             Assert.Contains("No entity selected or selection was cancelled.", output);
         }

@@ -52,6 +52,7 @@ namespace Autodesk.AutoCAD.Geometry
         public double X { get; }
         public double Y { get; }
         public double Z { get; }
+        public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0},{1},{2})", X, Y, Z);
     }
 }
 
