@@ -54,22 +54,19 @@ namespace Tests
             Exception failure = null;
             var timer = new Timer { Interval = 100 };
             var started = DateTime.Now;
+            void Fail(Exception ex)
+            {
+                failure = failure ?? ex;
+                foreach (var open in Application.OpenForms.Cast<Form>().ToList()) open.Close();
+            }
             timer.Tick += async (sender, e) =>
             {
-                if (DateTime.Now - started > TimeSpan.FromSeconds(90))
-                {
-                    failure = failure ?? new TimeoutException("The dialog was left open.");
-                    foreach (var open in Application.OpenForms.Cast<Form>().ToList()) open.Close();
-                }
+                if (DateTime.Now - started > TimeSpan.FromSeconds(90)) Fail(new TimeoutException("The dialog was left open."));
                 var form = next < steps.Length && !busy ? Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && steps[next].When(f)) : null;
                 if (form == null) return;
                 busy = true;
                 try { await steps[next++].Act(form); }
-                catch (Exception ex)
-                {
-                    failure = failure ?? ex;
-                    foreach (var open in Application.OpenForms.Cast<Form>().ToList()) open.Close();
-                }
+                catch (Exception ex) { Fail(ex); }
                 busy = false;
             };
             timer.Start();
