@@ -115,7 +115,7 @@ namespace Autodesk.AutoCAD.EditorInput
             while (true)
             {
                 string input = Host.ReadAnswer(options.Message);
-                if (input == null || input.Equals("ESC", StringComparison.OrdinalIgnoreCase))
+                if (Cancelled(input))
                     return new PromptPointResult { Status = PromptStatus.Cancel };
                 if (input.Length == 0)
                     return options.AllowNone && options.Keywords.Default != null
@@ -141,7 +141,7 @@ namespace Autodesk.AutoCAD.EditorInput
             while (true)
             {
                 string input = Host.ReadAnswer(options.Message);
-                if (input == null || input.Equals("ESC", StringComparison.OrdinalIgnoreCase))
+                if (Cancelled(input))
                     return new PromptEntityResult { Status = PromptStatus.Cancel };
                 if (input.Length == 0) return new PromptEntityResult { Status = PromptStatus.None };
                 var entity = Pick(input).FirstOrDefault();
@@ -154,7 +154,7 @@ namespace Autodesk.AutoCAD.EditorInput
         public PromptSelectionResult GetSelection(PromptSelectionOptions options)
         {
             string input = Host.ReadAnswer(options.MessageForAdding);
-            if (input == null || input.Equals("ESC", StringComparison.OrdinalIgnoreCase))
+            if (Cancelled(input))
                 return new PromptSelectionResult { Status = PromptStatus.Cancel };
             string keyword = options.Keywords.Match(input);
             if (keyword != null) options.OnKeywordInput(keyword);
@@ -185,6 +185,9 @@ namespace Autodesk.AutoCAD.EditorInput
                 : database.FromHandle(word) as Entity;
             return entity == null ? Enumerable.Empty<Entity>() : new[] { entity };
         }
+
+        // No more input, or ESC, cancels a prompt.
+        private static bool Cancelled(string input) => input == null || input.Equals("ESC", StringComparison.OrdinalIgnoreCase);
 
         private static PromptSelectionResult Selection(IEnumerable<ObjectId> ids)
         {
