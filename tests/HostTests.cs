@@ -28,7 +28,7 @@ namespace Tests
             Assert.Equal("Glass properties\nOuter Pane Type: Tempered XX  Laminated", new MaterialManager.Glass("OPT=Te-XX--L&bad&MPT=").Description());
             Assert.Equal("Aluminum properties\n", new MaterialManager.Aluminium("aa=").Description());
             Assert.Contains("\"\"", Session.Run("(GlassDescription)"));
-            Assert.Contains("; error:", Session.Run("(AluminiumDescription \"AA=1&aa=2\")"));
+            Assert.Contains("\"Aluminum properties\\nAluminum Alloy: 2\"", Session.Run("(AluminiumDescription \"AA=1&aa=2\")"));
         }
     }
 

@@ -32,13 +32,14 @@ namespace MaterialManager
         private Dictionary<string, string> ParseQueryString(string queryString)
         {
             // A leading '?' is dropped so the first key matches. Pairs without exactly one '=' are
-            // skipped, so a value containing '=' is lost. A repeated key, even differing only in
-            // case, makes ToDictionary throw.
+            // skipped, so a value containing '=' is lost. For a repeated key, even differing only
+            // in case, the last value wins.
             return queryString.TrimStart('?')
                               .Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries)
                               .Select(part => part.Split('='))
                               .Where(parts => parts.Length == 2)
-                              .ToDictionary(parts => parts[0], parts => parts[1], StringComparer.OrdinalIgnoreCase);
+                              .GroupBy(parts => parts[0], StringComparer.OrdinalIgnoreCase)
+                              .ToDictionary(group => group.Key, group => group.Last()[1], StringComparer.OrdinalIgnoreCase);
         }
         private string GetValidParameter(Dictionary<string, string> parameters, string key)
         {

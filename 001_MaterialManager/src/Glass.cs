@@ -29,13 +29,15 @@ namespace MaterialManager
 
         private Dictionary<string, string> ParseQueryString(string queryString)
         {
-            // Unlike the aluminium parser, a leading '?' is not trimmed, so "?nmGP=2" yields the
-            // key "?nmGP" and GlassPaneNumber stays null. Pairs without exactly one '=' are
-            // skipped, and duplicate keys, case-insensitive, make ToDictionary throw.
-            return queryString.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries)
+            // As in the aluminium parser, a leading '?' is dropped so the first key matches. Pairs
+            // without exactly one '=' are skipped, and for a repeated key, case-insensitive, the
+            // last value wins.
+            return queryString.TrimStart('?')
+                              .Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries)
                               .Select(part => part.Split('='))
                               .Where(parts => parts.Length == 2)
-                              .ToDictionary(parts => parts[0], parts => parts[1], StringComparer.OrdinalIgnoreCase);
+                              .GroupBy(parts => parts[0], StringComparer.OrdinalIgnoreCase)
+                              .ToDictionary(group => group.Key, group => group.Last()[1], StringComparer.OrdinalIgnoreCase);
         }
 
         /// <summary>

@@ -52,8 +52,6 @@ namespace MaterialManager
 
             // Process the string
             Aluminium aluminiumObj = new Aluminium(inputString);
-            // A malformed string, such as one with a duplicate key, throws out of the parser and
-            // is not caught here.
             string outputString = aluminiumObj.Description();
             return new ResultBuffer(new TypedValue((int)LispDataType.Text, outputString));
         }
