@@ -82,10 +82,12 @@ namespace Tests
         {
             string path = Path.Combine(Path.GetTempPath(), "garvevia-test.xlsx");
             string output = Session.Run($"(CreateExcelDocument \"{path}\")", $"(SetExcelRowValues \"{path}\" 2 \"Inch\" '(30.0 \"x\") 7)",
-                $"(SetExcelCellValue \"{path}\" 3 2 \"MM\" 5)", $"(SetExcelCellValue \"{path}\" 3 2)", "(CreateExcelDocument 5)");
+                $"(SetExcelCellValue \"{path}\" 3 2 \"MM\" 5)", $"(SetExcelCellValue \"{path}\" 3 2)", "(CreateExcelDocument 5)",
+                $"(CreateExcelDocument \"{Path.Combine(Path.GetTempPath(), "missing-folder", "a.xlsx")}\")");
             Assert.Equal(4, output.Split(new[] { "T\n" }, System.StringSplitOptions.None).Length);
             Assert.Contains("Insufficient arguments. Expected 5, received 3.", output);
             Assert.Contains("Invalid argument type.", output);
+            Assert.Contains("Error creating Excel file: ", output);
             using (var package = new ExcelPackage(new FileInfo(path)))
             {
                 var sheet = package.Workbook.Worksheets["Sheet1"];

@@ -42,7 +42,7 @@ namespace GarveVia.LispFunctions
                     Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("Excel file created at " + filePath);
                     return new ResultBuffer(new TypedValue((int)LispDataType.T_atom, "Success"));
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("Error creating Excel file: " + ex.Message);
                     return new ResultBuffer(new TypedValue((int)LispDataType.Nil));
