@@ -16,7 +16,14 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         private readonly List<string> _keywords = new List<string>();
         public string Default { get; set; }
-        public void Add(string globalName) { if (!_keywords.Contains(globalName)) _keywords.Add(globalName); }
+        public void Add(string globalName) => _keywords.Add(globalName);
+
+        // The host refuses to prompt with a keyword given twice.
+        internal void Check()
+        {
+            if (_keywords.Distinct(StringComparer.OrdinalIgnoreCase).Count() != _keywords.Count)
+                throw new Runtime.Exception(Runtime.ErrorStatus.InvalidInput, "eInvalidInput");
+        }
 
         internal string Match(string input) =>
             input.Length == 0 ? null : _keywords.FirstOrDefault(k => k.StartsWith(input, StringComparison.OrdinalIgnoreCase));
@@ -112,6 +119,7 @@ namespace Autodesk.AutoCAD.EditorInput
 
         public PromptPointResult GetPoint(PromptPointOptions options)
         {
+            options.Keywords.Check();
             while (true)
             {
                 string input = Host.ReadAnswer(options.Message);
@@ -153,6 +161,7 @@ namespace Autodesk.AutoCAD.EditorInput
         // A keyword raises KeywordInput, and what its handler throws leaves GetSelection.
         public PromptSelectionResult GetSelection(PromptSelectionOptions options)
         {
+            options.Keywords.Check();
             string input = Host.ReadAnswer(options.MessageForAdding);
             if (Cancelled(input))
                 return new PromptSelectionResult { Status = PromptStatus.Cancel };

@@ -144,12 +144,11 @@ namespace GarveVia.LispFunctions
                 {
                     List<Point3d> points = new List<Point3d> { res.Value };
                     bool continueLoop = true;
+                    // The options object is reused each pass, so Undo is added once, before the loop.
+                    opts.Keywords.Add("Undo");
                     while (continueLoop)
                     {
                         opts.Message = "\nSpecify next point or [Undo]: ";
-                        // The options object is reused each pass, so Undo is added again every
-                        // loop; keep it added once if this is reworked.
-                        opts.Keywords.Add("Undo");
                         opts.AllowNone = true;
                         res = ed.GetPoint(opts);
 
