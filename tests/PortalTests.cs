@@ -123,6 +123,17 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(AppUtil.UserPath, "ac59.VLX")));
             Assert.Equal("status=210", Task.Run(() => FileUtil.DownloadFileAsync(Path.Combine(AppUtil.UserPath, "missing.jpg"))).Result);
             Assert.Equal("status=210", Task.Run(() => LibraryUtil.DownloadLibraryFilesAsync(new List<string> { "missing.dwg" }, new Reports())).Result);
+
+            // A file that is open elsewhere, or a folder in its place, is not written.
+            using (File.OpenRead(Path.Combine(AppUtil.UserPath, "ac57.VLX")))
+            using (File.OpenRead(LibraryUtil.GetFilePath("CW70-A.png")))
+            {
+                Assert.Equal("status=340", Task.Run(() => FileUtil.DownloadMultipleFilesAsync(new List<string> { "ac57.VLX" }, new Reports())).Result);
+                Assert.Equal("status=340", Task.Run(() => LibraryUtil.DownloadLibraryFilesAsync(new List<string> { "CW70-A.png" }, new Reports())).Result);
+            }
+            Directory.CreateDirectory(LibraryUtil.GetFilePath("CW70-B.png"));
+            Assert.Equal("status=340", Task.Run(() => LibraryUtil.DownloadLibraryFilesAsync(new List<string> { "CW70-B.png" }, new Reports())).Result);
+            Directory.Delete(LibraryUtil.GetFilePath("CW70-B.png"));
         }
 
         [Fact]

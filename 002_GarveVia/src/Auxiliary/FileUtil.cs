@@ -85,8 +85,9 @@ namespace GarveVia.Auxiliary
         }
 
         /// <summary>
-        /// Status is the last error seen, a network error being 200 and a failed HTTP status 210;
-        /// later files are still attempted. Null list returns success with no report.
+        /// Status is the last error seen, a network error being 200, a failed HTTP status 210 and
+        /// a file not written 340; later files are still attempted. Null list returns success
+        /// with no report.
         /// </summary>
         public static async Task<string> DownloadMultipleFilesAsync(List<string> resources, IProgress<ReportFormat> reportReceiver)
         {
@@ -120,15 +121,13 @@ namespace GarveVia.Auxiliary
                                     using (Stream stream = await response.Content.ReadAsStreamAsync())
                                     using (FileStream fileStream = new FileStream(Path.Combine(AppUtil.UserPath, fileName), FileMode.Create, FileAccess.Write, FileShare.None))
                                     {
-                                        // Write conflicts are ignored and do not change the
-                                        // status, so a file that was not saved can still yield
-                                        // status=12.
                                         await stream.CopyToAsync(fileStream);
                                     }
                                 }
                                 catch (IOException)
                                 {
-                                    // Ignore file write conflicts silently
+                                    // A write conflict or a full disk leaves the file unsaved.
+                                    status = "status=340";
                                 }
                             }
                             else

@@ -65,8 +65,9 @@ namespace GarveVia.Auxiliary
                                         await stream.CopyToAsync(fileStream);
                                     }
                                 }
-                                catch (IOException)
+                                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
                                 {
+                                    status = "status=340"; // File not written
                                 }
                             }
                             else
