@@ -183,7 +183,7 @@ namespace GarveVia.Auxiliary
             }
         }
 
-        public static void AddXDataToEntity(Entity entity, string appName, List<TypedValue> xDataValues)
+        public static bool AddXDataToEntity(Entity entity, string appName, List<TypedValue> xDataValues)
         {
             Database db = HostApplicationServices.WorkingDatabase;
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
@@ -217,10 +217,12 @@ namespace GarveVia.Auxiliary
                 }
 
                 ed.WriteMessage($"\nXData added to entity {entity.Id}.");
+                return true;
             }
             catch (System.Exception ex)
             {
                 ed.WriteMessage($"\nError adding XData: {ex.Message}");
+                return false;
             }
         }
 
@@ -236,7 +238,7 @@ namespace GarveVia.Auxiliary
             List<object> result = new List<object>();
 
 
-            ResultBuffer rb = entity.GetXDataForApplication(appName);
+            using (ResultBuffer rb = entity.GetXDataForApplication(appName))
             if (rb != null)
             {
                 foreach (TypedValue tv in rb)

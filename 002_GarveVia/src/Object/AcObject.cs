@@ -53,6 +53,7 @@ namespace GarveVia.Object
                 return null;
             }
             var args = rb.AsArray();
+            rb.Dispose();
             // Stops one short of the end because each match reads the next entry; a name in the
             // last slot has no value and is skipped.
             for (var i = 0; i < args.Length - 1; i++)
