@@ -65,6 +65,18 @@ namespace Tests
             Assert.Equal("0", Drive(Open, Close(async f => { Assert.Equal(new[] { 57, 58, 59, 60, 61 }, f._ac915.ProductIds.OrderBy(i => i)); await Task.CompletedTask; })).Trim());
             Assert.Null(RegistryUtil.GetReg(AppUtil.GetRegistryPath(), "Plgs"));
             Assert.True(File.Exists(Path.Combine(AppUtil.UserPath, "ac61.VLX")));
+
+            // Plgs that leave the user's library empty: the bundle is loaded instead.
+            var client = new CallBack(PortalFixture.LocalPass, 915, "1.7.0");
+            Task.Run(() => client.PostRequest("get_user_library_after_remove", new Reports(), new Dictionary<string, string> { { "act_prodids", "57 58 59 60 61" } })).Wait();
+            RegistryUtil.SetReg(AppUtil.GetRegistryPath(), "Plgs", new[] { "99" });
+            Assert.Equal("0", Drive(Open, Close(async f => { Assert.Equal(new[] { 57, 59, 60 }, f._ac915.ProductIds); await Task.CompletedTask; })).Trim());
+            Assert.Null(RegistryUtil.GetReg(AppUtil.GetRegistryPath(), "Plgs"));
+
+            // A stored selection of two levels fails the start with an error reply.
+            RegistryUtil.SetReg(AppUtil.GetRegistryPath(915), "prodidx", new List<object> { 0, 1 });
+            Assert.Contains("\"Error: ", Run(Open));
+            RegistryUtil.DelReg(AppUtil.GetRegistryPath(915), "prodidx");
         }
 
         [Fact]
@@ -192,6 +204,10 @@ namespace Tests
                 Assert.Equal(new[] { "Standard", "Thermal" }, Items(f, "Lst4"));
                 f.Get<Button>("Syncdwg").PerformClick();
                 await Until(() => f.Get<TextBox>("Stat").Text == "The drawing is 100% synced.");
+                // A product that the portal doesn't list adds nothing, and its files are not fetched.
+                Session.Open("LINE 3,3 4,4\nXDATA 1001 ProdId$e\nXDATA 1071 99\n");
+                f.Get<Button>("Syncdwg").PerformClick();
+                await Until(() => f.Get<TextBox>("Stat").Text == "Starting download...");
             }));
             Session.Open("");
         }

@@ -631,9 +631,9 @@ namespace MyLibrary
                 // The parameters are reloaded from the registry the server response just wrote, so
                 // _productids reflects the new library.
                 InitiateParameters();
-                // _productids is null when the library comes back empty, and SelectMany would
-                // throw on it.
-                var resources = _productids.SelectMany(prodid => AppUtil.GetResources((int)prodid)).ToList();
+                // _productids is null when the library comes back empty, which leaves no resources
+                // to download.
+                var resources = _productids?.SelectMany(prodid => AppUtil.GetResources((int)prodid)).ToList();
                 await FileUtil.DownloadMultipleFilesAsync(resources, reportReceiver);
             }
             return status;
@@ -647,7 +647,7 @@ namespace MyLibrary
             if (status == 50)
             {
                 InitiateParameters();
-                var resources = _productids.SelectMany(prodid => AppUtil.GetResources((int)prodid)).ToList();
+                var resources = _productids?.SelectMany(prodid => AppUtil.GetResources((int)prodid)).ToList();
                 await FileUtil.DownloadMultipleFilesAsync(resources, reportReceiver);
             }
             return status;
@@ -666,7 +666,7 @@ namespace MyLibrary
             if (status == 60)
             {
                 InitiateParameters();
-                var resources = _productids.SelectMany(prodid => AppUtil.GetResources((int)prodid)).ToList();
+                var resources = _productids?.SelectMany(prodid => AppUtil.GetResources((int)prodid)).ToList();
                 await FileUtil.DownloadMultipleFilesAsync(resources, reportReceiver);
             }
             // The status passes through ControlResponse a second time before it is returned.
@@ -737,7 +737,8 @@ namespace MyLibrary
                 var allResources = new List<string>();
                 foreach (int productId in addedProductIds)
                 {
-                    allResources.AddRange(AppUtil.GetResources(productId));
+                    // A product that the server does not list has no resources.
+                    allResources.AddRange(AppUtil.GetResources(productId) ?? new List<string>());
                 }
 
                 await FileUtil.DownloadMultipleFilesAsync(allResources, reportReceiver);

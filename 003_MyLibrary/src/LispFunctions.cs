@@ -54,7 +54,7 @@ namespace MyLibrary
                     return errorResponse;
                 }
             }
-                catch (Autodesk.AutoCAD.Runtime.Exception ex) {
+                catch (System.Exception ex) {
                     ResultBuffer errorResponse = new ResultBuffer (
                         new TypedValue((int)LispDataType.Text, "Error: " + ex.Message)
                     ); 
