@@ -234,10 +234,21 @@ namespace Tests
             var mouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
             Drive(Open, Close(async f =>
             {
-                f.Get<ListBox>("Lst2").SelectedIndex = 1;
                 var list = f.Get<ListBox>("Lst5");
-                Assert.Equal(new[] { 59 }, f._ac915.Lst5iu);
                 var row = list.GetItemRectangle(0);
+                // With the server down, the outdated CW50 keeps its files.
+                Environment.SetEnvironmentVariable("TORVANEX_SERVER", "http://127.0.0.1:9");
+                try
+                {
+                    mouseDown.Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 1, list.ClientRectangle.Width - 12, row.Top + row.Height / 2, 0) });
+                    await Task.Delay(1500);
+                }
+                finally { Environment.SetEnvironmentVariable("TORVANEX_SERVER", _portal.Server); }
+                Assert.True(File.Exists(Path.Combine(AppUtil.UserPath, "ac57.VLX")));
+                Assert.Contains(57, f._ac915.Lst5iu);
+
+                f.Get<ListBox>("Lst2").SelectedIndex = 1;
+                Assert.Equal(new[] { 59 }, f._ac915.Lst5iu);
                 mouseDown.Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 4, row.Top + 4, 0) });
                 await Task.Delay(500);
                 Assert.Contains(59, f._ac915.Lst5iu);

@@ -466,7 +466,6 @@ namespace MyLibrary
         /// <returns></returns>
         public async Task<int?> UpdateProductId_dev00(int productId, IProgress<ReportFormat> reportReceiver)
         {
-            AppUtil.Delete(productId);
             await ImportUserLibrary(reportReceiver, productId);        // Get the relevant new product equipped with internal product(s)
             AppUtil.ResetRegistry(productId);
             if (AppUtil.IsUpToDate(productId)) return (int?)productId;
@@ -481,9 +480,8 @@ namespace MyLibrary
         /// <returns></returns>
         public async Task<int?> UpdateProductId(int productId, IProgress<ReportFormat> reportReceiver)
         {
-            // The old product is deleted before the import so the fresh resources replace it
-            // instead of sitting next to it.
-            AppUtil.Delete(productId);              // Deletes all participations of entities with product id in drawing storage as well as the block(s) in drawing with this product id.
+            // The import deletes the old product once the server has answered, so the fresh
+            // resources replace it instead of sitting next to it, and a failed request keeps it.
             await ImportUserLibrary(reportReceiver, productId);        // Get the relevant new product equipped with internal product(s)
             AppUtil.ResetRegistry(productId);       // Reset registry with local blocks
             // Null means the product is still outdated after the import.
@@ -687,8 +685,9 @@ namespace MyLibrary
                     return status;
                 }
                 // With a productId, only that product's resources are downloaded, even though the
-                // whole library was refreshed.
+                // whole library was refreshed, and its old files are deleted first.
                 var resources = productId == null ? _productids.SelectMany(prodid => AppUtil.GetResources((int)prodid)).ToList() : AppUtil.GetResources((int)productId);
+                if (productId != null) AppUtil.Delete((int)productId);              // Deletes all participations of entities with product id in drawing storage as well as the block(s) in drawing with this product id.
                 await FileUtil.DownloadMultipleFilesAsync(resources, reportReceiver);
             }
             return status;
