@@ -771,17 +771,17 @@ namespace MyLibrary
 
                     if (ent != null)
                     {
-                        ResultBuffer rb = ent.XData;
+                        ResultBuffer rb = ent.GetXDataForApplication("ProdId$e");
                         if (rb != null)
                         {
                             // Examine the XData buffer for the registered application name
                             foreach (TypedValue tv in rb)
                             {
-                                // Once the app name is found, the whole buffer is scanned again,
-                                // so Int32 values of other apps in the same XData are counted too.
+                                // The buffer holds only this application's XData, so Int32 values
+                                // of other apps are not counted.
                                 if (tv.TypeCode == (int)DxfCode.ExtendedDataRegAppName && (string)tv.Value == "ProdId$e")
                                 {
-                                    // When the application name is found, collects every DxfCode.ExtendedDataInteger32 value of the XData as product ids.
+                                    // When the application name is found, collects every DxfCode.ExtendedDataInteger32 value of its XData as product ids.
                                     foreach (TypedValue tv2 in rb)
                                     {
                                         if (tv2.TypeCode == (int)DxfCode.ExtendedDataInteger32)
