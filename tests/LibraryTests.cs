@@ -104,6 +104,8 @@ namespace Tests
                 var ac = f._ac915;
                 Assert.Equal(new[] { "Casement Window CW50" }, Items(f, "Lst5"));
                 Assert.Equal(new[] { 57 }, ac.Lst5iu);
+                f.Get<ListBox>("Lst5").SetSelected(0, false);
+                Assert.Equal(0, ac.ProdIdx[4]);
                 Assert.True(f.Get<RadioButton>("Side").Enabled);
                 Assert.False(f.Get<RadioButton>("Sec").Enabled);
 
@@ -276,6 +278,13 @@ namespace Tests
             Assert.Equal(new[] { 60 }, tagged);
             Assert.Equal("13", Drive(Open, On<LibraryForm>(f => f.Get<Button>("Drawtable").PerformClick())).Trim());
             Assert.Equal("15", Drive(Open, On<LibraryForm>(f => f.Get<Button>("Login").PerformClick())).Trim());
+            // The window's close box sends WM_SYSCOMMAND with SC_CLOSE, then WM_CLOSE.
+            var wndProc = typeof(Form).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Equal("0", Drive(Open, On<LibraryForm>(f =>
+            {
+                wndProc.Invoke(f, new object[] { Message.Create(f.Handle, 0x0112, (IntPtr)0xF060, IntPtr.Zero) });
+                wndProc.Invoke(f, new object[] { Message.Create(f.Handle, 0x0010, IntPtr.Zero, IntPtr.Zero) });
+            })).Trim());
             Assert.Equal("0", Drive(Open, On<LibraryForm>(f =>
             {
                 f.Get<Button>("Add").PerformClick();

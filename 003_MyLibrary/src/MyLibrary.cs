@@ -65,6 +65,9 @@ namespace MyLibrary
                 // The lists are filled before the modal dialog opens.
                 libraryDlg.PopLibraryDlg();
                 libraryDlg.ShowDialog();
+                // A modal dialog is not disposed when it closes; disposing it releases the preview
+                // image file. OutRes stays readable.
+                libraryDlg.Dispose();
             }
             else
             {

@@ -31,8 +31,8 @@ namespace MyLibrary.Forms
 		public AC915 _ac915;
 		/// <summary>
 		/// While the dialog is open this holds the product id at Lst5i[ProdIdx[4]]. On close it is
-		/// overwritten with a code: 0 cancel, logout or empty library; 1 accept; 10 Boq; 11 Qtf; 12
-		/// Drawtag; 13 Drawtable; 15 Login.
+		/// overwritten with a code: 0 cancel, close box, logout or empty library; 1 accept; 10 Boq;
+		/// 11 Qtf; 12 Drawtag; 13 Drawtable; 15 Login.
 		/// </summary>
 		public int OutRes { get; private set; }
 
@@ -800,7 +800,8 @@ namespace MyLibrary.Forms
 
 		private void Lst5_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (sender is ListBox)
+			// Deselecting the last selected row leaves no index, and the stored one is kept.
+			if (sender is ListBox && Lst5.SelectedIndex >= 0)
 			{
 				// With multi-selection, SelectedIndex is the lowest selected index, so the preview
 				// and OutRes follow that item.
@@ -1292,6 +1293,19 @@ namespace MyLibrary.Forms
 			Close();
 		}
 
+		/// <summary>
+		/// The window's close box (WM_SYSCOMMAND with SC_CLOSE) closes the dialog as Cancel does,
+		/// so OutRes holds a code and not the product id.
+		/// </summary>
+		protected override void WndProc(ref Message m)
+		{
+			if (m.Msg == 0x0112 && ((int)m.WParam & 0xFFF0) == 0xF060)
+			{
+				OutRes = 0;
+			}
+			base.WndProc(ref m);
+		}
+
 		private void Help_Click(object sender, EventArgs e)
 		{
 			try
@@ -1344,13 +1358,19 @@ namespace MyLibrary.Forms
 		#region Dispose
 
 		/// <summary>
-		/// Releases the designer container's components before the base form cleanup.
+		/// Releases the designer container's components, the preview image, which keeps its file
+		/// open, and the update icon before the base form cleanup.
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+			if (disposing)
+			{
+				MainImage.Image?.Dispose();
+				updateIcon?.Dispose();
 			}
 			base.Dispose(disposing);
 		}
