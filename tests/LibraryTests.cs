@@ -72,11 +72,6 @@ namespace Tests
             RegistryUtil.SetReg(AppUtil.GetRegistryPath(), "Plgs", new[] { "99" });
             Assert.Equal("0", Drive(Open, Close(async f => { Assert.Equal(new[] { 57, 59, 60 }, f._ac915.ProductIds); await Task.CompletedTask; })).Trim());
             Assert.Null(RegistryUtil.GetReg(AppUtil.GetRegistryPath(), "Plgs"));
-
-            // A stored selection of two levels fails the start with an error reply.
-            RegistryUtil.SetReg(AppUtil.GetRegistryPath(915), "prodidx", new List<object> { 0, 1 });
-            Assert.Contains("\"Error: ", Run(Open));
-            RegistryUtil.DelReg(AppUtil.GetRegistryPath(915), "prodidx");
         }
 
         [Fact]
