@@ -20,7 +20,7 @@ using System.Runtime.Remoting.Messaging;
 using Autodesk.AutoCAD.EditorInput;
 using System.Diagnostics;
 
-// - Post Data (method:2.1) ----------------------------------------------------
+// - Post Data ----------------------------------------------------
 
 
 namespace GarveVia.API
@@ -125,7 +125,7 @@ namespace GarveVia.API
             return string.IsNullOrEmpty(value) ? string.Empty : Uri.EscapeDataString(value);
         }
 
-        // - Common Method (method:2.2) ---------------------------------------------------
+        // - Common Method ---------------------------------------------------
         public string EncryptLicenseSubscription(int appId, string licenseKey, string subType, string subTime)
         {
             if (appId != 0 && licenseKey != null && subType != null && subTime != null)
@@ -148,7 +148,7 @@ namespace GarveVia.API
             }
             return null;
         }
-        // - 设置注册设置  (method:2.3) ---------------------------------------------------
+        // - 设置注册设置 ---------------------------------------------------
         public int SetRegResponse(string response)
         {
             int status = 500;
@@ -220,8 +220,8 @@ namespace GarveVia.API
                                 {
                                     if (item is List<object> innerList)
                                     {
-                                        string innerAppId = AppUtil.GetRegistryPath((int)innerList[0]);
-                                        RegistryUtil.SetReg(innerAppId, "server_version", innerList[1].ToString());
+                                        string innerRegistryPath = AppUtil.GetRegistryPath((int)innerList[0]);
+                                        RegistryUtil.SetReg(innerRegistryPath, "server_version", innerList[1].ToString());
                                     }
                                 }
                             }
@@ -230,15 +230,15 @@ namespace GarveVia.API
                         case "library_resources":
                             //工具展示列表的封面图片
                             var resource = ToolKit.ParseStringToList(value);
-                            if (resource is List<object> item2)
+                            if (resource is List<object> resourceList)
                             {
-                                foreach (var item in item2)
+                                foreach (var item in resourceList)
                                 {
                                     if (item is List<object> innerList)
                                     {
-                                        string innerAppId = AppUtil.GetRegistryPath((int)innerList[0]);
+                                        string innerRegistryPath = AppUtil.GetRegistryPath((int)innerList[0]);
                                         innerList.RemoveAt(0);
-                                        RegistryUtil.SetReg(innerAppId, "resources", innerList);
+                                        RegistryUtil.SetReg(innerRegistryPath, "resources", innerList);
                                     }
                                 }
                             }
@@ -257,7 +257,7 @@ namespace GarveVia.API
             return status;
         }
 
-        // - 确定状态返回值的操作  (method:2.4) ---------------------------------------------------
+        // - 确定状态返回值的操作 ---------------------------------------------------
         /// <summary>
         /// Try control response code
         /// <para>无状态</para>
