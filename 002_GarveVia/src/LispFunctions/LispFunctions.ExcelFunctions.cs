@@ -59,19 +59,19 @@ namespace GarveVia.LispFunctions
                     // Throws on a null args, which the catch below turns into nil with a message.
                     TypedValue[] argsArray = args.AsArray();
 
-                    // Ensure there are at least 4 arguments (filePath, rowNumber, sheetName, and at least one value)
+                    // Ensure there are at least 4 arguments (filePath, rowNumber, unit, and at least one value)
                     if (argsArray.Length < 4)
                     {
                         ed.WriteMessage("Error: Insufficient arguments provided.");
                         return new ResultBuffer(new TypedValue((int)LispDataType.Nil));
                     }
 
-                    // Parse file path, row number, and sheet name
+                    // Parse file path, row number, and unit
                     string filePath = argsArray[0].Value.ToString();
                     // The row arrives as any Lisp value and is parsed from its text, so a
                     // non-numeric row fails with nil through the catch.
                     int rowNumber = int.Parse(argsArray[1].Value.ToString());
-                    string sheetName = argsArray[2].Value.ToString();
+                    string unit = argsArray[2].Value.ToString();
 
                     // Collect the values from the argsArray starting from index 3
                     List<object> rowValues = new List<object>();
@@ -92,7 +92,7 @@ namespace GarveVia.LispFunctions
                     }
 
                     // Call the method to set Excel values
-                    Auxiliary.ExcelManager.SetRowValues(filePath, rowNumber, sheetName, rowValues); // Pass rowValues as a collection
+                    Auxiliary.ExcelManager.SetRowValues(filePath, rowNumber, unit, rowValues); // Pass rowValues as a collection
 
                     return new ResultBuffer(new TypedValue((int)LispDataType.T_atom, "Success"));
                 }
@@ -129,11 +129,11 @@ namespace GarveVia.LispFunctions
                     // arguments past the fifth are ignored.
                     int row = int.Parse(argsArray[1].Value.ToString());
                     int col = int.Parse(argsArray[2].Value.ToString());
-                    string sheetName = argsArray[3].Value.ToString();
+                    string unit = argsArray[3].Value.ToString();
                     object value = argsArray[4].Value;
 
 
-                    Auxiliary.ExcelManager.SetCellValue(filePath, col, row, sheetName, value);
+                    Auxiliary.ExcelManager.SetCellValue(filePath, col, row, unit, value);
                     return new ResultBuffer(new TypedValue((int)LispDataType.T_atom, "Success"));
                 }
                 catch (System.Exception ex)
