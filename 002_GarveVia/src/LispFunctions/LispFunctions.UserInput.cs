@@ -33,9 +33,8 @@ namespace GarveVia.LispFunctions
                     var ids = ss.GetObjectIds();
                     ed.WriteMessage("Pick first has " + ids.Length + " entities");
                     // CLEAR OUT ANY PICKFIRST-ITEMS 
-                    ObjectId[] idss = new ObjectId[] { };
                     // An empty array clears the implied selection.
-                    ed.SetImpliedSelection(idss);
+                    ed.SetImpliedSelection(new ObjectId[] { });
                 }
                 catch (System.Exception ex)
                 {
@@ -75,15 +74,15 @@ namespace GarveVia.LispFunctions
 
                 // Keywords are given as one slash-separated string, e.g. "Yes/No" adds two
                 // keywords and shows "[Yes/No]" in the prompt.
-                string[] fruits = keywords.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] keywordList = keywords.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
                 PromptSelectionOptions pso = new PromptSelectionOptions();
-                foreach (string ss in fruits)
+                foreach (string keyword in keywordList)
                 {
-                    pso.Keywords.Add(ss);
+                    pso.Keywords.Add(keyword);
                 }
-                string colcherchetes = keywords.Length > 0 ? "[" + keywords + "]" : "";
+                string bracketedKeywords = keywords.Length > 0 ? "[" + keywords + "]" : "";
 
-                pso.MessageForAdding = message + colcherchetes + appendToMessage;
+                pso.MessageForAdding = message + bracketedKeywords + appendToMessage;
                 // Typing a keyword raises this handler, which throws to abort GetSelection; the
                 // thrown text is caught below and returned to the script.
                 pso.KeywordInput += OnKeywordInput;
@@ -95,16 +94,13 @@ namespace GarveVia.LispFunctions
                     if (selRes.Status == PromptStatus.OK)
                     {
                         SelectionSet ss = selRes.Value;
-                        ResultBuffer selectedObjectIds = new ResultBuffer(new TypedValue((int)LispDataType.SelectionSet, ss));
-                        return selectedObjectIds;
+                        return new ResultBuffer(new TypedValue((int)LispDataType.SelectionSet, ss));
                     }
                 }
                 catch (System.Exception ex)
                 {
-                    if (ex is Exception acEx)
+                    if (ex is Exception cadException)
                     {
-                        Exception cadException = ex as Exception;
-
                         // ErrorStatus.OK marks the exception raised by OnKeywordInput, so the
                         // message holds the keyword typed; other AutoCAD errors return nil.
                         if (cadException.ErrorStatus == ErrorStatus.OK)
