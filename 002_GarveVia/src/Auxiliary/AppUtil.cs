@@ -41,10 +41,10 @@ namespace GarveVia.Auxiliary
                 return null;
 
             var userPath = Path.Combine(UserPath, fileName);
-            var bundlePPath = Path.Combine(BundleLibraryPath, fileName);
+            var bundleFilePath = Path.Combine(BundleLibraryPath, fileName);
 
             bool userFileExists = File.Exists(userPath);
-            bool bundleFileExists = File.Exists(bundlePPath);
+            bool bundleFileExists = File.Exists(bundleFilePath);
 
             if (!userFileExists && !bundleFileExists) {
                 return null;
@@ -53,13 +53,13 @@ namespace GarveVia.Auxiliary
                 return userPath;
             }
             if (!userFileExists && bundleFileExists) {
-                return bundlePPath;
+                return bundleFilePath;
             }
 
             DateTime userFileModified = File.GetLastWriteTime(userPath);
-            DateTime bundleFileModified = File.GetLastWriteTime(bundlePPath);
+            DateTime bundleFileModified = File.GetLastWriteTime(bundleFilePath);
 
-            return userFileModified > bundleFileModified ? userPath : bundlePPath;
+            return userFileModified > bundleFileModified ? userPath : bundleFilePath;
         }
 
         public static string GetRegistryPath(int? appId = null) {

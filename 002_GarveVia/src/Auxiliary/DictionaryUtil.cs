@@ -26,37 +26,37 @@ namespace GarveVia.Auxiliary
                     appDic = (DBDictionary)trn.GetObject(dic.GetAt("TorvaNex_XR"), OpenMode.ForWrite);
                 }
 
-                Xrecord xReg;
-                bool isSucess=false;
+                Xrecord xRec;
+                bool isSuccess=false;
 
                 if (appDic.Contains(xrName)) {
-                    xReg = (Xrecord)trn.GetObject(appDic.GetAt(xrName), OpenMode.ForWrite);
-                    if (xReg.Data != null && xReg.Data.AsArray().Length > 0 && xReg.Data.AsArray()[0].Value.ToString() == xrVal) {
-                        isSucess = true;
+                    xRec = (Xrecord)trn.GetObject(appDic.GetAt(xrName), OpenMode.ForWrite);
+                    if (xRec.Data != null && xRec.Data.AsArray().Length > 0 && xRec.Data.AsArray()[0].Value.ToString() == xrVal) {
+                        isSuccess = true;
                     }
                     else {
                         ObjectId existingId = appDic.GetAt(xrName);
                         db.TransactionManager.QueueForGraphicsFlush();
                         existingId.GetObject(OpenMode.ForWrite).Erase();
-                        xReg = new Xrecord {
+                        xRec = new Xrecord {
                             Data = new ResultBuffer(new TypedValue((int)DxfCode.Text, xrVal))
                         };
-                        appDic.SetAt(xrName, xReg);
-                        trn.AddNewlyCreatedDBObject(xReg, true);
-                        isSucess = true;
+                        appDic.SetAt(xrName, xRec);
+                        trn.AddNewlyCreatedDBObject(xRec, true);
+                        isSuccess = true;
                     }
                 }
                 else {
-                    xReg = new Xrecord {
+                    xRec = new Xrecord {
                         Data = new ResultBuffer(new TypedValue((int)DxfCode.Text, xrVal))
                     };
-                    appDic.SetAt(xrName, xReg);
-                    trn.AddNewlyCreatedDBObject(xReg, true);
-                    isSucess = true;
+                    appDic.SetAt(xrName, xRec);
+                    trn.AddNewlyCreatedDBObject(xRec, true);
+                    isSuccess = true;
                 }
 
                 trn.Commit();
-                return isSucess ? xrVal : null;
+                return isSuccess ? xrVal : null;
             }
         }
 

@@ -106,12 +106,12 @@ namespace GarveVia.Auxiliary
             using(MD5 md5 = MD5.Create())
             {
                 byte[] originalBytes = Encoding.ASCII.GetBytes(plainText);
-                byte[] encryptedBytes = md5.ComputeHash(originalBytes);
+                byte[] hashBytes = md5.ComputeHash(originalBytes);
 
                 StringBuilder sb = new StringBuilder();
-                for (int i = 0; i < encryptedBytes.Length; i++)
+                for (int i = 0; i < hashBytes.Length; i++)
                 {
-                    sb.Append(encryptedBytes[i].ToString("x2"));
+                    sb.Append(hashBytes[i].ToString("x2"));
                 }
 
                 return sb.ToString();

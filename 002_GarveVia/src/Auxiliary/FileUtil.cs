@@ -32,9 +32,9 @@ namespace GarveVia.Auxiliary
                     {
                         if (response.IsSuccessStatusCode)
                         {
-                            byte[] _buffer = new byte[8192];
-                            long _totalBytesRead = 0;
-                            bool _isMoreToRead = true;
+                            byte[] buffer = new byte[8192];
+                            long totalBytesRead = 0;
+                            bool isMoreToRead = true;
 
                             using (FileStream fileStream = new FileStream(localFileName, FileMode.Create, FileAccess.Write, FileShare.None, 8192, true))
                             {
@@ -42,15 +42,15 @@ namespace GarveVia.Auxiliary
                                 {
                                     do
                                     {
-                                        int bytesRead = await stream.ReadAsync(_buffer, 0, _buffer.Length);
+                                        int bytesRead = await stream.ReadAsync(buffer, 0, buffer.Length);
                                         if (bytesRead == 0)
                                         {
-                                            _isMoreToRead = false;
+                                            isMoreToRead = false;
                                             continue;
                                         }
 
-                                        await fileStream.WriteAsync(_buffer, 0, bytesRead);
-                                        _totalBytesRead += bytesRead;
+                                        await fileStream.WriteAsync(buffer, 0, bytesRead);
+                                        totalBytesRead += bytesRead;
 
                                         if (reportReceiver != null)
                                         {
@@ -58,7 +58,7 @@ namespace GarveVia.Auxiliary
                                             // 4096 of 8192 bytes gives 50.
                                             long totalBytes = response.Content.Headers.ContentLength ?? -1;
                                             int percent = totalBytes > 0 
-                                                ? (int)((_totalBytesRead * 100) / totalBytes) 
+                                                ? (int)((totalBytesRead * 100) / totalBytes) 
                                                 : 0;
                                             
                                             reportReceiver.Report(new ReportFormat
@@ -67,7 +67,7 @@ namespace GarveVia.Auxiliary
                                                 Msg = "Downloading file..."
                                             });
                                         }
-                                    } while (_isMoreToRead);
+                                    } while (isMoreToRead);
                                 }
                             }
 

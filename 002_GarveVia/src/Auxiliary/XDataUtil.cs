@@ -111,7 +111,7 @@ namespace GarveVia.Auxiliary
         }
 
         [CommandMethod("AddXData")]
-        public static void AddXData_Method()
+        public static void AddXData()
         {
             // 获取当前数据库和编辑器
             Database db = HostApplicationServices.WorkingDatabase;
