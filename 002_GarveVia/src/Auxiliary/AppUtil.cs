@@ -196,8 +196,7 @@ namespace GarveVia.Auxiliary
 
             using (var buySubsFrm = new BuySubscribeForm()) {
                 buySubsFrm.ShowDialog();
-                int val = buySubsFrm.OutRes;
-                switch (val) {
+                switch (buySubsFrm.OutRes) {
                     case 1:
                         if (slug != null) {
                             try {

@@ -28,10 +28,8 @@ namespace GarveVia.Auxiliary
 
                 int colNum = 1;
                 foreach (var value in values) {
-                    if (unit == "Inch" && value is double) {
-                        double inchVal = (double)value;
-                        string feetInches = ConvertInchesToFeetInches(inchVal);
-                        worksheet.Cells[rowNum, colNum].Value = feetInches;
+                    if (unit == "Inch" && value is double inchVal) {
+                        worksheet.Cells[rowNum, colNum].Value = ConvertInchesToFeetInches(inchVal);
                     } else {
                         worksheet.Cells[rowNum, colNum].Value = value;
                     }
@@ -50,10 +48,8 @@ namespace GarveVia.Auxiliary
                 string cellReference = ConvertToCellReference(columnIndex, rowIndex);
 
                 // If the unit is 'inch', format the value as feet and inches
-                if (unit == "Inch" && value is double) {
-                    double inchVal = (double)value;
-                    string feetInches = ConvertInchesToFeetInches(inchVal);
-                    worksheet.Cells[cellReference].Value = feetInches;
+                if (unit == "Inch" && value is double inchVal) {
+                    worksheet.Cells[cellReference].Value = ConvertInchesToFeetInches(inchVal);
                 } else {
                     worksheet.Cells[cellReference].Value = value;
                 }

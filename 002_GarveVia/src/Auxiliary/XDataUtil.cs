@@ -231,7 +231,7 @@ namespace GarveVia.Auxiliary
             if (appName is null)
                 return entity.XData;
             else
-            return entity.GetXDataForApplication(appName) as ResultBuffer ?? new ResultBuffer();
+            return entity.GetXDataForApplication(appName) ?? new ResultBuffer();
         }
         public static List<object> GetObjXv(Entity entity, string appName)
         {
@@ -244,7 +244,7 @@ namespace GarveVia.Auxiliary
                 foreach (TypedValue tv in rb)
                 {
                     // 跳过注册应用程序名称数据代码1001
-                    if (tv.TypeCode == 1001 && tv.Value.ToString() == appName)
+                    if (tv.TypeCode == (int)DxfCode.ExtendedDataRegAppName && tv.Value.ToString() == appName)
                         continue;
 
                     result.Add(tv.Value);

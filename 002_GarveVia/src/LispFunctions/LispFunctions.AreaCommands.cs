@@ -19,7 +19,6 @@ namespace GarveVia.LispFunctions
             public void CustomArea()
             {
                 var doc = Application.DocumentManager.MdiActiveDocument;
-                var db = doc.Database;
                 var ed = doc.Editor;
 
                 // Running total across all picks; Subtract can drive it below zero.

@@ -27,10 +27,9 @@ namespace GarveVia.Object
                 // Returns 0 when the object has no data for this application or the value after
                 // the name is not a 32-bit integer, so 0 cannot be told apart from a missing
                 // product number.
-                var productId = GetObjectXDataValue("ProdId$e");
-                if (productId is int)
+                if (GetObjectXDataValue("ProdId$e") is int productId)
                 {
-                    return (int)productId;
+                    return productId;
                 }
                 return 0;
             }
