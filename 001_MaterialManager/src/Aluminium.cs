@@ -50,7 +50,7 @@ namespace MaterialManager
         {
             List<string> details = new List<string>();
 
-            string details1 = "Aluminum properties\n";
+            string header = "Aluminum properties\n";
 
             if (!string.IsNullOrEmpty(Alloy)) details.Add($"Aluminum Alloy: {Alloy}");
             if (!string.IsNullOrEmpty(AlloyTemper)) details.Add($"Alloy Temper: {AlloyTemper}");
@@ -60,7 +60,7 @@ namespace MaterialManager
 
             // The header always appears, even when no property is set, and the properties follow
             // it on one line separated by commas.
-            return details1 + string.Join(", ", details);
+            return header + string.Join(", ", details);
         }
     }
 }

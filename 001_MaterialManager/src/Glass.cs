@@ -96,7 +96,7 @@ namespace MaterialManager
         {
             List<string> details = new List<string>();
 
-            string details1 = "Glass properties\n";
+            string header = "Glass properties\n";
 
             if (!string.IsNullOrEmpty(GlassPaneNumber)) details.Add($"Glass Pane Number: {GlassPaneNumber}");
             if (!string.IsNullOrEmpty(InterpaneSpacer)) details.Add($"Interpane Spacer: {InterpaneSpacer}");
@@ -106,7 +106,7 @@ namespace MaterialManager
 
             // Properties that were missing or empty are left out, but the header is always
             // present.
-            return details1 + string.Join(", ", details);
+            return header + string.Join(", ", details);
         }
     }
 

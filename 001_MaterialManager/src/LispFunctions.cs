@@ -15,8 +15,6 @@ namespace MaterialManager
         [LispFunction("GlassDescription")]
         public static ResultBuffer GlassDescription(ResultBuffer args)
         {
-            Document acDoc = Application.DocumentManager.MdiActiveDocument;
-            Editor acEd = acDoc.Editor;
             // Only the first argument is used. Its value is turned into text with ToString, so a
             // number also produces a description. A nil first argument throws here.
             string inputString = args != null && args.AsArray().Length > 0 ? args.AsArray()[0].Value.ToString() : "";
@@ -39,8 +37,6 @@ namespace MaterialManager
         [LispFunction("AluminiumDescription")]
         public static ResultBuffer AluminiumDescription(ResultBuffer args)
         {
-            Document acDoc = Application.DocumentManager.MdiActiveDocument;
-            Editor acEd = acDoc.Editor;
             // Only the first argument is used, and it is turned into text with ToString. A nil
             // first argument throws here.
             string inputString = args != null && args.AsArray().Length > 0 ? args.AsArray()[0].Value.ToString() : "";
