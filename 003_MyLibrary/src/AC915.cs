@@ -126,12 +126,12 @@ namespace MyLibrary
         {
             // An empty value is treated as no library at all, so callers see null and not an empty
             // list.
-            var tmp = RegistryUtil.GetReg( _toolRegPath, "library_hierarchy" );
-            if (tmp == null || tmp.ToString() == string.Empty)
+            var value = RegistryUtil.GetReg( _toolRegPath, "library_hierarchy" );
+            if (value == null || value.ToString() == string.Empty)
                 return null;
 
             // A stored value that is not a List<object> also yields null.
-            return tmp as List<object>;
+            return value as List<object>;
         }
 
         /// <summary>
@@ -140,8 +140,8 @@ namespace MyLibrary
         /// <returns></returns>
         public List<int> GetProdIdx()
         {
-            var tmp = RegistryUtil.GetReg( _toolRegPath, "prodidx" );
-            if (tmp == null)
+            var value = RegistryUtil.GetReg( _toolRegPath, "prodidx" );
+            if (value == null)
             {
                 // On first use the registry is seeded with five zeros, so later reads find a
                 // value.
@@ -149,7 +149,7 @@ namespace MyLibrary
                 return new List<int>() { 0, 0, 0, 0, 0 };
             }
 
-            if (tmp is List<object> objectList)
+            if (value is List<object> objectList)
             {
                 // Non-int items are dropped here, so a list with fewer than five ints makes
                 // ValidateProdIdx index past the end.
@@ -336,9 +336,9 @@ namespace MyLibrary
             }
 
             // Sort the product ids by their keys
-            var sortedProductNames = uniqueProducts.OrderBy(pair => pair.Key).Select(pair => pair.Value).ToList();
+            var sortedProductIds = uniqueProducts.OrderBy(pair => pair.Key).Select(pair => pair.Value).ToList();
 
-            return sortedProductNames;
+            return sortedProductIds;
         }
 
         public List<int> ListBox5iu()
@@ -362,8 +362,8 @@ namespace MyLibrary
         /// <returns></returns>
         public Dictionary<string, string> GetPlgs()
         {
-            var tmp = RegistryUtil.GetReg(_toolRegPath, "Plgs");
-            if (tmp != null && tmp is string[] plgs)
+            var value = RegistryUtil.GetReg(_toolRegPath, "Plgs");
+            if (value != null && value is string[] plgs)
             {
                 var plg = new Dictionary<string, string>();
                 // The array values are joined with spaces into the "act_prodids" field sent to the
@@ -381,14 +381,14 @@ namespace MyLibrary
         /// <returns></returns>
         public string GetCurrentView()
         {
-            var tmp = RegistryUtil.GetReg(_toolRegPath, "cur_view");
-            if (tmp == null)
+            var value = RegistryUtil.GetReg(_toolRegPath, "cur_view");
+            if (value == null)
             {
                 RegistryUtil.SetReg(_toolRegPath, "cur_view", "plan");
                 return "plan";
             }
             // A stored value that is not a string yields null, not "plan".
-            return tmp as string;
+            return value as string;
         }
 
         /// <summary>
@@ -410,9 +410,8 @@ namespace MyLibrary
             {
                 if (item is List<object> entry)
                 {
-                    if (entry[21] is int value)
+                    if (entry[21] is int prodId)
                     {
-                        int prodId = value;
                         return prodId == productId &&
                                entry[14].ToString() != "ALL" &&
                                entry[20].ToString() != "ALL";
@@ -468,7 +467,7 @@ namespace MyLibrary
         {
             await ImportUserLibrary(reportReceiver, productId);        // Get the relevant new product equipped with internal product(s)
             AppUtil.ResetRegistry(productId);
-            if (AppUtil.IsUpToDate(productId)) return (int?)productId;
+            if (AppUtil.IsUpToDate(productId)) return productId;
             return null;
         }
 
@@ -485,7 +484,7 @@ namespace MyLibrary
             await ImportUserLibrary(reportReceiver, productId);        // Get the relevant new product equipped with internal product(s)
             AppUtil.ResetRegistry(productId);       // Reset registry with local blocks
             // Null means the product is still outdated after the import.
-            if (AppUtil.IsUpToDate(productId)) return (int?)productId;
+            if (AppUtil.IsUpToDate(productId)) return productId;
             return null;
         }
 
@@ -609,7 +608,7 @@ namespace MyLibrary
             {
                 status = await UpdateProductId(productId, reportReceiver);
             }
-            return (int?)status;
+            return status;
         }
 
         /// <summary>
@@ -631,7 +630,7 @@ namespace MyLibrary
                 InitiateParameters();
                 // _productids is null when the library comes back empty, which leaves no resources
                 // to download.
-                var resources = _productids?.SelectMany(prodid => AppUtil.GetResources((int)prodid)).ToList();
+                var resources = _productids?.SelectMany(prodid => AppUtil.GetResources(prodid)).ToList();
                 await FileUtil.DownloadMultipleFilesAsync(resources, reportReceiver);
             }
             return status;
@@ -645,7 +644,7 @@ namespace MyLibrary
             if (status == 50)
             {
                 InitiateParameters();
-                var resources = _productids?.SelectMany(prodid => AppUtil.GetResources((int)prodid)).ToList();
+                var resources = _productids?.SelectMany(prodid => AppUtil.GetResources(prodid)).ToList();
                 await FileUtil.DownloadMultipleFilesAsync(resources, reportReceiver);
             }
             return status;
@@ -664,7 +663,7 @@ namespace MyLibrary
             if (status == 60)
             {
                 InitiateParameters();
-                var resources = _productids?.SelectMany(prodid => AppUtil.GetResources((int)prodid)).ToList();
+                var resources = _productids?.SelectMany(prodid => AppUtil.GetResources(prodid)).ToList();
                 await FileUtil.DownloadMultipleFilesAsync(resources, reportReceiver);
             }
             // The status passes through ControlResponse a second time before it is returned.
@@ -686,7 +685,7 @@ namespace MyLibrary
                 }
                 // With a productId, only that product's resources are downloaded, even though the
                 // whole library was refreshed, and its old files are deleted first.
-                var resources = productId == null ? _productids.SelectMany(prodid => AppUtil.GetResources((int)prodid)).ToList() : AppUtil.GetResources((int)productId);
+                var resources = productId == null ? _productids.SelectMany(prodid => AppUtil.GetResources(prodid)).ToList() : AppUtil.GetResources((int)productId);
                 if (productId != null) AppUtil.Delete((int)productId);              // Deletes all participations of entities with product id in drawing storage as well as the block(s) in drawing with this product id.
                 await FileUtil.DownloadMultipleFilesAsync(resources, reportReceiver);
             }

@@ -35,30 +35,26 @@ namespace MyLibrary
                         // Only this exact text opens the dialog; any other string, or a non-text
                         // first argument, falls through to the unauthorized reply.
                         if (localpass == "localkey155454") {
-                            MyLibrary formnet = new MyLibrary(localpass);
-                            int outres = await formnet.LoadLibraryDlg();
+                            MyLibrary myLibrary = new MyLibrary(localpass);
+                            int outres = await myLibrary.LoadLibraryDlg();
 
                             // The dialog's integer result goes back to the script as a single
                             // Int32 value.
-                            ResultBuffer successResponse = new ResultBuffer(
+                            return new ResultBuffer(
                                 new TypedValue((int)LispDataType.Int32, outres)
                             ); 
-                            return successResponse;
                         }
                     }
 
-                    ResultBuffer errorResponse = new ResultBuffer (
+                    return new ResultBuffer (
                         new TypedValue((int)LispDataType.Text, "Invalid or unauthorized access.")
                     ); 
-
-                    return errorResponse;
                 }
             }
                 catch (System.Exception ex) {
-                    ResultBuffer errorResponse = new ResultBuffer (
+                    return new ResultBuffer (
                         new TypedValue((int)LispDataType.Text, "Error: " + ex.Message)
                     ); 
-                    return errorResponse;
                 }
 
             return new ResultBuffer ( new TypedValue((int)LispDataType.Text, "Invalid or unauthorized access.") ); 

@@ -29,8 +29,8 @@ namespace MyLibrary
 
         public async Task<int> LoadLibraryDlg()
         {
-            var _plgs = AppUtil.GetPlgs();
-            if (_plgs != null)
+            var plgs = AppUtil.GetPlgs();
+            if (plgs != null)
             {
                 using (var plgsStatus = new Forms.PlgsStatus())
                 {
@@ -39,7 +39,7 @@ namespace MyLibrary
                     {
                         plgsStatus.UpdateProgressBar(report.Percent, report.Msg);
                     });
-                    var status = await ac915.ImportAddedPlgs(reportReceiver, _plgs);
+                    var status = await ac915.ImportAddedPlgs(reportReceiver, plgs);
                     if (status == 60) //after this success addition the Plgs status should be emptied. 
                     {
                         // The Plgs value is cleared only on success, so a failed import is retried
@@ -75,7 +75,7 @@ namespace MyLibrary
                 // shown.
                 return -1;
             }
-            return (int)libraryDlg.OutRes;
+            return libraryDlg.OutRes;
 
         }
     }
