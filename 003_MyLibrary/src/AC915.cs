@@ -686,7 +686,7 @@ namespace MyLibrary
                 // With a productId, only that product's resources are downloaded, even though the
                 // whole library was refreshed, and its old files are deleted first.
                 var resources = productId == null ? _productids.SelectMany(prodid => AppUtil.GetResources(prodid)).ToList() : AppUtil.GetResources((int)productId);
-                if (productId != null) AppUtil.Delete((int)productId);              // Deletes all participations of entities with product id in drawing storage as well as the block(s) in drawing with this product id.
+                if (productId != null) AppUtil.Delete((int)productId);              // Deletes the product's files from the user folder.
                 await FileUtil.DownloadMultipleFilesAsync(resources, reportReceiver);
             }
             return status;
@@ -707,10 +707,9 @@ namespace MyLibrary
                 //From prodId string to List<int>
                 var removedProductIds = prodIds.Split(' ').Select(int.Parse).ToList();
 
-                //Sanitize dwg file of removed product ids
+                //Delete the files of removed product ids from the user folder
                 foreach (int productId in removedProductIds)
                 {
-                    // Each removed product is also taken out of the drawing.
                     AppUtil.Delete(productId);
                 }
             }
