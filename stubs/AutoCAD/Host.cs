@@ -20,7 +20,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
-using DocumentManager = Autodesk.AutoCAD.ApplicationServices.Core.Application;
+using CoreApplication = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 namespace AcadHost
 {
@@ -74,7 +74,7 @@ namespace AcadHost
         {
             var database = new Database(false, true);
             database.ReadDwgFile(path, FileOpenMode.OpenForReadAndAllShare, true, "");
-            DocumentManager.DocumentManager.MdiActiveDocument = new Document(database);
+            CoreApplication.DocumentManager.MdiActiveDocument = new Document(database);
             Output.WriteLine("Opened " + path + ", entity handles: " + string.Join(" ", database.ModelSpaceEntities().Select(e => e.Handle)));
         }
 
@@ -100,7 +100,7 @@ namespace AcadHost
                 }
                 else if (line.StartsWith("SELECT ", StringComparison.OrdinalIgnoreCase))
                 {
-                    var editor = DocumentManager.DocumentManager.MdiActiveDocument.Editor;
+                    var editor = CoreApplication.DocumentManager.MdiActiveDocument.Editor;
                     editor.SetImpliedSelection(line.Split(' ').Skip(1).SelectMany(editor.Pick).Select(e => e.Id).ToArray());
                     Output.WriteLine(editor.PickFirst.Count + " found");
                 }
