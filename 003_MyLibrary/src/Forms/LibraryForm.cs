@@ -358,9 +358,7 @@ namespace MyLibrary.Forms
 					}
 					else
 					{
-						bool contains = viewsEnabled.Contains(_ac915.CurrentView);
-
-						if (contains)
+						if (viewsEnabled.Contains(_ac915.CurrentView))
 						{
 							ctrlName = char.ToUpper(_ac915.CurrentView[0]) + _ac915.CurrentView.Substring(1);
 						}
